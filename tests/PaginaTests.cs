@@ -1,0 +1,52 @@
+using System.IO;
+using Xunit;
+
+namespace archivos.Tests
+{
+	[Collection("Sitio")]
+	public class PaginaTests
+	{
+		private readonly Sitio sitio;
+
+		public PaginaTests(Sitio sitio)
+		{
+			this.sitio = sitio;
+		}
+
+		[Fact]
+		public void LaPaginaAbreConElCuadroYLosBotones()
+		{
+			string html = sitio.Cliente.GetStringAsync(Sitio.Pagina).Result;
+			Assert.Contains("<TITLE>Listado de archivos</TITLE>", html);
+			foreach (string id in new[] { "texto", "bt3", "bt1", "bt2", "bt5" })
+				Assert.Contains("name=\"" + id + "\"", html);
+		}
+
+		[Fact]
+		public void UnaRutaWebSeMapea()
+		{
+			string html = sitio.Texto("/", "bt3");
+			Assert.Contains("BaseDirectory:", html);
+			Assert.Contains("Ruta seleccionada: /", html);
+		}
+
+		[Fact]
+		public void Listar1ListaLosNombresDeUnaRutaFisica()
+		{
+			var respuesta = sitio.Pulsar("src", "bt3");
+			// Sin el juego de caracteres, el navegador muestra "NÃºmero".
+			Assert.Equal("utf-8", respuesta.Content.Headers.ContentType.CharSet);
+			string html = respuesta.Content.ReadAsStringAsync().Result;
+			Assert.Contains("Número de archivos: <b>" + Directory.GetFiles(Path.Combine(sitio.Raiz, "src")).Length + "</b>", html);
+			Assert.Contains(">archivos.aspx<", html);
+			Assert.Contains(">global.asax<", html);
+		}
+
+		[Fact]
+		public void DiceQueHaIdoMal()
+		{
+			Assert.Contains("No se ha definido la ruta a los archivos que se van a listar.", sitio.Texto("", "bt3"));
+			Assert.Contains("Could not find a part of the path", sitio.Texto("/noexiste", "bt3"));
+		}
+	}
+}
