@@ -32,6 +32,7 @@ namespace archivos.Tests
 				}
 				Thread.Sleep(500);
 			}
+			servidor.Kill(true);
 			throw new Exception("El sitio no responde en " + Pagina);
 		}
 
