@@ -54,6 +54,8 @@ namespace archivos
 		{    
 			this.texto.TextChanged += new System.EventHandler(this.Texto_TextChanged);
 			this.bt3.Click += new System.EventHandler(this.Listar1);
+			this.bt1.Click += new System.EventHandler(this.Listar2);
+			this.bt2.Click += new System.EventHandler(this.Listar3);
 			this.bt5.Click += new System.EventHandler(this.Zip);
 		}
 

@@ -43,6 +43,30 @@ namespace archivos.Tests
 		}
 
 		[Fact]
+		public void Listar2ListaEnTabla()
+		{
+			string html = sitio.Texto("/bin", "bt1");
+			Assert.Contains("Directorio: /bin", html);
+			Assert.Contains("Número de archivos: <b>" + Directory.GetFiles(Path.Combine(sitio.Raiz, "src", "bin")).Length + "</b>", html);
+			Assert.Contains(">archivos.dll<", html);
+		}
+
+		[Fact]
+		public void Listar3ListaDetallesSubcarpetasYTotal()
+		{
+			string html = sitio.Texto("/", "bt2");
+			string src = Path.Combine(sitio.Raiz, "src");
+			int total = Directory.GetFiles(src).Length;
+			foreach (string carpeta in Directory.GetDirectories(src))
+				total += Directory.GetFiles(carpeta).Length;
+			Assert.Contains(">archivos.aspx<", html);
+			Assert.Contains(" bytes<", html);
+			Assert.Contains("Directorio /bin [archivos: " + Directory.GetFiles(Path.Combine(src, "bin")).Length, html);
+			Assert.Contains(">/bin/archivos.dll<", html);
+			Assert.Contains("Número total de archivos = " + total + "<", html);
+		}
+
+		[Fact]
 		public void DiceQueHaIdoMal()
 		{
 			Assert.Contains("No se ha definido la ruta a los archivos que se van a listar.", sitio.Texto("", "bt3"));
