@@ -1,4 +1,8 @@
+using System;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
 using Xunit;
 
 namespace archivos.Tests
@@ -64,6 +68,18 @@ namespace archivos.Tests
 			Assert.Contains("Directorio /bin [archivos: " + Directory.GetFiles(Path.Combine(src, "bin")).Length, html);
 			Assert.Contains(">/bin/archivos.dll<", html);
 			Assert.Contains("Número total de archivos = " + total + "<", html);
+		}
+
+		[Fact]
+		public void ZipDescargaLasFuentes()
+		{
+			var respuesta = sitio.Pulsar("", "bt5");
+			Assert.Equal(HttpStatusCode.Found, respuesta.StatusCode);
+			Assert.EndsWith("/archivos.zip", respuesta.Headers.Location.ToString());
+			var zip = new ZipArchive(sitio.Cliente.GetStreamAsync(new Uri(new Uri(Sitio.Pagina), respuesta.Headers.Location)).Result);
+			var nombres = zip.Entries.Select(entrada => entrada.FullName).ToList();
+			Assert.Contains("archivos.aspx", nombres);
+			Assert.Contains("archivos.aspx.cs", nombres);
 		}
 
 		[Fact]
