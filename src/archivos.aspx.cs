@@ -120,7 +120,7 @@ namespace archivos
 
 				while (myEnum.MoveNext()){
 					Response.Write("<tr style='font-family:verdana; font-size:10pt; text-align:left;background-color:Gainsboro; color:black;'><td>");
-					if (ruta.EndsWith("\\"))
+					if (ruta.EndsWith("\\") | ruta.EndsWith("/"))
 						Response.Write(Server.HtmlEncode((myEnum.Current.ToString()).Remove(0,j)));
 					else{
 						Response.Write(Server.HtmlEncode((myEnum.Current.ToString()).Remove(0,j+1)));

@@ -27,11 +27,14 @@ namespace archivos.Tests
 		}
 
 		[Fact]
-		public void UnaRutaWebSeMapea()
+		public void UnaRutaWebSeMapeaYSusNombresSalenEnteros()
 		{
 			string html = sitio.Texto("/", "bt3");
 			Assert.Contains("BaseDirectory:", html);
 			Assert.Contains("Ruta seleccionada: /", html);
+			// Server.MapPath("/") acaba en "/": no se debe quitar una letra más.
+			Assert.Contains(">archivos.aspx<", html);
+			Assert.Contains(">global.asax<", html);
 		}
 
 		[Fact]
