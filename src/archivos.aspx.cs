@@ -84,6 +84,9 @@ namespace archivos
 				}else
 					ruta=ruta2;					   // De lo contrario, la ruta por defecto es la del
 				// servidor físico.
+				// La ruta, web o física, debe quedar dentro de la carpeta del sitio:
+				if (!(Path.GetFullPath(ruta) + Path.DirectorySeparatorChar).StartsWith(Request.PhysicalApplicationPath))
+					throw new UnauthorizedAccessException("La ruta está fuera de la carpeta del sitio.");
 			}catch(Exception e1){
 				Response.Write("<h2 align=center style='font-family:verdana;'>Listar archivos de un directorio</h2>");
 				Response.Write("<p align=center style='font-family:verdana; font-size:10pt; color:red;'><b>" + Server.HtmlEncode(e1.Message) + "</b></p>");
@@ -223,7 +226,7 @@ namespace archivos
 					FileInfo info=new FileInfo(archivo);
 					Response.Write("<tr>");
 					Response.Write("<td bgcolor=Gainsboro>" + Server.HtmlEncode(info.Name) +"</td>");     // Nombre del archivo
-					Response.Write("<td bgcolor=Gainsboro align=right>" + info.Length.ToString("#,#") + " bytes</td>");   // Tamaño del archivo
+					Response.Write("<td bgcolor=Gainsboro align=right>" + info.Length.ToString("#,0") + " bytes</td>");   // Tamaño del archivo
 					Response.Write("<td bgcolor=Gainsboro align=center>" + info.CreationTime.ToShortDateString()+"</td>");   // Fecha de creación
 					Response.Write("<td bgcolor=Gainsboro align=center>" + info.CreationTime.ToLongTimeString()+"</td></tr>");	  // Hora de creación
 				}
@@ -252,7 +255,7 @@ namespace archivos
 					foreach (string archivo in archivos){
 						FileInfo infoarch=new FileInfo(archivo);
 						Response.Write("<tr bgcolor=Gainsboro><td>/" + Server.HtmlEncode(info.Name + "/" + infoarch.Name) +"</td>");   // Nombre del archivo
-						Response.Write("<td bgcolor=Gainsboro align=right>" + infoarch.Length.ToString("#,#") + " bytes</td>");  // Tamaño del archivo
+						Response.Write("<td bgcolor=Gainsboro align=right>" + infoarch.Length.ToString("#,0") + " bytes</td>");  // Tamaño del archivo
 						Response.Write("<td bgcolor=Gainsboro>" + infoarch.CreationTime.ToShortDateString()+"</td>");   // Fecha de creación
 						Response.Write("<td bgcolor=Gainsboro>" + infoarch.CreationTime.ToLongTimeString()+"</td></tr>");	  // Hora de creación
 					}

@@ -90,6 +90,9 @@ namespace archivos.Tests
 		{
 			Assert.Contains("No se ha definido la ruta a los archivos que se van a listar.", sitio.Texto("", "bt3"));
 			Assert.Contains("Could not find a part of the path", sitio.Texto("/noexiste", "bt3"));
+			// Ni una ruta física ni una web se listan fuera de la carpeta del sitio:
+			Assert.Contains("fuera de la carpeta del sitio", sitio.Texto(".", "bt3"));
+			Assert.Contains("fuera de la carpeta del sitio", sitio.Texto("/..", "bt3"));
 		}
 	}
 }
