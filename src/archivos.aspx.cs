@@ -79,7 +79,7 @@ namespace archivos
 				if (ruta2.StartsWith("/") | ruta2.Contains("/")){ 
 					ruta=Server.MapPath(ruta2);
 					Response.Write("<div align=center style='font-family:verdana; font-size:10px; color: darkred'>");
-					Response.Write("<br>BaseDirectory: "+ AppDomain.CurrentDomain.BaseDirectory.ToString());
+					Response.Write("<br>BaseDirectory: "+ AppDomain.CurrentDomain.BaseDirectory);
 					Response.Write("<br>Ruta seleccionada: "+ Server.HtmlEncode(ruta2) + ("</div>"));
 				}else
 					ruta=ruta2;					   // De lo contrario, la ruta por defecto es la del
